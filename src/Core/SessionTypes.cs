@@ -1,0 +1,31 @@
+namespace RemoteApp.Core;
+
+/// <summary>
+/// Quality preset for the video stream.
+/// </summary>
+public enum QualityPreset : uint
+{
+    /// <summary>
+    /// Values are fixed because the preset is shared with the remote side as a number.
+    /// </summary>
+    Speed = 0,
+    Balanced = 1,
+    Quality = 2,
+}
+
+/// <summary>
+/// Modifier key bits. One byte, power-of-two values.
+/// </summary>
+[Flags]
+public enum InputMods : byte
+{
+    /// <summary>
+    /// Bits combine, so Ctrl plus Shift is 3; only the low five bits are used.
+    /// </summary>
+    None = 0,
+    Shift = 1 << 0,
+    Ctrl = 1 << 1,
+    Alt = 1 << 2,
+    Meta = 1 << 3,
+    CapsLock = 1 << 4,
+}
