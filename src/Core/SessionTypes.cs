@@ -29,3 +29,10 @@ public enum InputMods : byte
     Meta = 1 << 3,
     CapsLock = 1 << 4,
 }
+
+/// <summary>
+/// Estadísticas de la sesión en curso. El valor por defecto (todo a cero, sin latencia)
+/// vale antes de que llegue ninguna.
+/// </summary>
+public readonly record struct SessionStats(
+    float Fps, float Loss, uint Kbps, uint RttMs, uint? LatencyMs, ulong FramesReceived);

@@ -10,11 +10,11 @@ public sealed class Transfer : ObservableBase
     private bool _failed;
     private string _detail = string.Empty;
 
-    public Transfer(uint id, string name, bool sending)
+    public Transfer(uint id, string name, bool outgoing)
     {
         Id = id;
         Name = name;
-        Sending = sending;
+        Sending = outgoing;
     }
 
     public uint Id { get; }

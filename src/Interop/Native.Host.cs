@@ -153,7 +153,7 @@ internal static partial class Native
     /// </summary>
     internal enum RaAuth : uint
     {
-        Granted,
+        Ok,
         PendingUserApproval,
         BadPassword,
         Throttled,
