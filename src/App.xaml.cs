@@ -145,7 +145,7 @@ namespace RemoteApp {
             }
             Autostart.Refresh();
 
-            _window = new SessionsWindow(exitOnClose: true);
+            _window = new SessionsWindow(principal: true);
             SetupBackground(_window);
             if (Autostart.LaunchedAtLogin && Autostart.StartHidden) {
                 // Arrancada oculta al iniciar sesión: las actualizaciones se buscan la primera vez que se muestre la ventana.

@@ -850,3 +850,20 @@ RA_API char *ra_account_info(Core *core)
     return copy_string("{\"ok\":true,\"plan\":\"free\",\"plan_name\":\"Gratuito\",\"max_sessions\":1,"
                "\"sessions\":0,\"plan_until\":null}");
 }
+
+/* ---- updates ---------------------------------------------------------------------------- */
+
+/* No update source unless REMOTEAPP_UPDATE_URL names one. */
+RA_API char *ra_update_url(void)
+{
+    const char *url = getenv("REMOTEAPP_UPDATE_URL");
+    return url && *url ? copy_string(url) : NULL;
+}
+
+/* The stand-in holds no publisher key, so no manifest passes. */
+RA_API bool ra_update_verify(const uint8_t *json, size_t json_len, const uint8_t *sig, size_t sig_len)
+{
+    (void)json; (void)json_len; (void)sig; (void)sig_len;
+    set_error("El sustituto del motor no tiene la clave de quien publica las actualizaciones");
+    return false;
+}
