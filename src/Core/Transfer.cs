@@ -78,4 +78,7 @@ public sealed class Transfer : ObservableBase
     /// Label text shown in the panel; it follows Sending only.
     /// </summary>
     public string Direction => Sending ? "Enviando" : "Recibiendo";
+
+    /// <summary>The row text in the transfers list, which binds the transfer itself.</summary>
+    public override string ToString() => Name;
 }

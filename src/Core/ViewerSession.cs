@@ -683,8 +683,8 @@ public sealed class ViewerSession : ObservableBase, IDisposable
                         // Only re-ask for a password when one would actually help —
                         // not "no access configured" or "blocked", which no retry fixes.
                         AsksPassword = (RaAuth)code is not (RaAuth.Throttled or RaAuth.NoAccessConfigured or RaAuth.Blocked);
-                        _esperabaAprobacion = (RaAuth)code == RaAuth.PendingUserApproval;
                     }
+                    _esperabaAprobacion = (RaAuth)code == RaAuth.PendingUserApproval;
                     // Either way this round is over — two failure cards must never show at once.
                     if ((RaAuth)code == RaAuth.Ok) AsksPassword = false;
                     // The stored message is shown later if the host then disconnects with

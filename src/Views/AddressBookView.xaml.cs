@@ -289,8 +289,8 @@ public sealed partial class AddressBookView : UserControl
         {
             Header = esPorId ? "Equipo" : "Dirección IP",
             Text = esPorId
-                ? DeviceIdFormat.Group(row.Item.Target.DeviceId!.Value)
-                : row.Item.Target.DirectAddress ?? row.Item.Target.Address ?? string.Empty,
+                ? DeviceId.Format(row.Item.Target.DeviceId!.Value)
+                : row.Item.Target.Address ?? string.Empty,
             InputScope = new Microsoft.UI.Xaml.Input.InputScope
             {
                 Names = { new Microsoft.UI.Xaml.Input.InputScopeName { NameValue =
@@ -328,7 +328,7 @@ public sealed partial class AddressBookView : UserControl
             if (esPorId)
             {
                 // Solo se acepta el ID en cifras.
-                if (!DeviceIdFormat.TryParse(input, out var id))
+                if (DeviceId.Parse(input) is not { } id)
                 {
                     await new ContentDialog { Title = "Formato incorrecto", Content = "El equipo es un número de 9 dígitos que te da el programa REMOTEAPP del equipo remoto (se ve en su panel de control, arriba, y se comparte con el botón «Copiar»). Se escribe seguido o en grupos de 3: 123456789 o 123 456 789.",
                         CloseButtonText = "Aceptar", XamlRoot = XamlRoot }.ShowAsync();
@@ -336,25 +336,25 @@ public sealed partial class AddressBookView : UserControl
                 }
                 // The entry being edited is excluded, so keeping its own ID is not reported as a
                 // duplicate.
-                if (AddressBook.Shared.HasDevice(id, excluding: row.Item))
+                if (AddressBook.Shared.FindByDeviceId(id, row.Item.Id) is not null)
                 {
-                    await WarnDuplicateIdAsync(name ?? DeviceIdFormat.Group(id));
+                    await WarnDuplicateIdAsync(name ?? DeviceId.Format(id));
                     continue;
                 }
                 target = ConnectionTarget.ById(id);
             }
             else
             {
-                // Switching the address keeps the previous provider, relay and key of the target.
-                target = ConnectionTarget.ByAddress(input, row.Item.Target.Provider, row.Item.Target.Relay, row.Item.Target.Key);
+                // Switching the address keeps the previous key of the target.
+                target = ConnectionTarget.Direct(input, row.Item.Target.Key);
             }
 
-            row.Item.Target.Save(target);
+            row.Item.Target = target;
             row.Item.Alias = name;
             // An empty password box clears the stored password to null.
             row.Item.Password = string.IsNullOrEmpty(password.Password) ? null : password.Password;
             AddressBook.Shared.SetGroup(row.Item, groupBox.Text);
-            AddressBook.Shared.Push(row.Item); // al registro de la cuenta, como un alta
+            AddressBook.Shared.Save(row.Item); // al registro de la cuenta, como un alta
             Refresh();
             break;
         }
@@ -424,7 +424,7 @@ public sealed partial class AddressBookView : UserControl
         // The session reports back through this thread's dispatcher queue.
         var queue = Microsoft.UI.Dispatching.DispatcherQueue.GetForCurrentThread();
         var vs = new ViewerSession(core, queue, label,
-            filesOnly ? ViewerSession.Mode.FilesOnly : ViewerSession.Mode.Interactive);
+            filesOnly ? ViewerSession.Mode.Files : ViewerSession.Mode.Control);
 
         var connected = target.DeviceId is { } id
             ? vs.ConnectById(id, password)

@@ -171,9 +171,9 @@ public sealed partial class ConnectPanel : UserControl
         bool control = ControlCheck.IsChecked == true;
         // "Solo archivos" takes precedence over ControlCheck, even if ControlCheck is still
         // ticked.
-        ViewerSession.Mode mode = FilesOnlyCheck.IsChecked == true ? ViewerSession.Mode.FilesOnly
+        ViewerSession.Mode mode = FilesOnlyCheck.IsChecked == true ? ViewerSession.Mode.Files
             : control ? ViewerSession.Mode.Control
-            : ViewerSession.Mode.ViewOnly;
+            : ViewerSession.Mode.View;
         // An empty box is passed as null, not as an empty string.
         string? password = PasswordBox.Password.Length > 0 ? PasswordBox.Password : null;
         var dispatcher = Microsoft.UI.Dispatching.DispatcherQueue.GetForCurrentThread();

@@ -202,7 +202,7 @@ public sealed partial class SessionView : UserControl, ISessionTab
         DisplayPicker.IsEnabled = live;
         ZoomSlider.IsEnabled = live;
         Overlay.Visibility = live ? Visibility.Collapsed : Visibility.Visible;
-        Spinner.IsActive = _session.State is ViewerSession.Phase.Connecting or ViewerSession.Phase.Reconnecting;
+        Spinner.IsActive = _session.State is ViewerSession.Phase.Connecting;
         OverlayText.Text = _session.Status;
 
         bool askPassword = !live && _session.AsksPassword;

@@ -44,7 +44,7 @@ public sealed partial class SessionsWindow : Window
         if (principal)
         {
             Principal = this;
-            WindowSizing.Apply(this, defaultWidth: 1060, defaultHeight: 720,
+            WindowSizing.Apply(this, width: 1060, height: 720,
                 minWidth: 820, minHeight: 560);
             _home = new TabViewItem
             {
@@ -59,7 +59,7 @@ public sealed partial class SessionsWindow : Window
         }
         else
         {
-            WindowSizing.Apply(this, defaultWidth: 1280, defaultHeight: 800,
+            WindowSizing.Apply(this, width: 1280, height: 800,
                 minWidth: 720, minHeight: 400);
         }
 

@@ -28,7 +28,7 @@ public sealed partial class SettingsWindow : Window
         InitializeComponent();
         Title = "RemoteApp — Ajustes";
         AppWindow.SetIcon("Assets/AppIcon.ico");
-        WindowSizing.Apply(this, preferredWidth: 820, preferredHeight: 720,
+        WindowSizing.Apply(this, width: 820, height: 720,
             minWidth: 680, minHeight: 540);
 
         if (Host != null)
@@ -327,7 +327,7 @@ public sealed partial class SettingsWindow : Window
         CheckUpdatesButton.IsEnabled = false;
         UpdateBusy.IsActive = true;
         // The finally block re-enables the button even if the update check throws.
-        try { await App.CheckForUpdatesAsync(this, quiet: false); }
+        try { await App.CheckForUpdatesAsync(this, silentIfNone: false); }
         finally
         {
             UpdateBusy.IsActive = false;

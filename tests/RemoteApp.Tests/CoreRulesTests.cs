@@ -41,6 +41,7 @@ public class CoreRulesTests
         t.Done = true;
         Assert.Equal(100.0, t.Progress);
         Assert.Equal("Enviando", t.Direction);
+        Assert.Equal("a.txt", t.ToString());
         Assert.Equal("Recibiendo", new Transfer(2, "b", outgoing: false).Direction);
         Assert.Contains("Progress", notified);
         Assert.Contains("Transferred", notified);
