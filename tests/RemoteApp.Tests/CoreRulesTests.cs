@@ -1,4 +1,6 @@
+using System.Runtime.InteropServices.WindowsRuntime;
 using RemoteApp.Core;
+using RemoteApp.Interop;
 using Windows.System;
 
 namespace RemoteApp.Tests;
@@ -73,5 +75,16 @@ public class CoreRulesTests
     {
         Assert.Null(HidMap.Hid(VirtualKey.F13));
         Assert.Null(HidMap.Hid(VirtualKey.None));
+    }
+
+    [Fact]
+    public void BufferAccessCopiesAFrameOnlyWhenItFits()
+    {
+        var buffer = WindowsRuntimeBuffer.Create(8);
+        byte[] frame = [1, 2, 3, 4, 5, 6, 7, 8, 9];
+        Assert.True(BufferAccess.Write(buffer, frame, 8));
+        Assert.Equal(frame[..8], buffer.ToArray());
+        Assert.False(BufferAccess.Write(buffer, frame, 9));
+        Assert.False(BufferAccess.Write(buffer, frame[..4], 8));
     }
 }
