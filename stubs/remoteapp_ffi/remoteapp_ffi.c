@@ -244,7 +244,7 @@ static void put_state(Buf *b, const char *key, const char *value)
     put(b, "\n");
 }
 
-static void save(Core *core)
+static bool save(Core *core)
 {
     char number[16];
     Buf b = { 0 };
@@ -264,9 +264,11 @@ static void save(Core *core)
     snprintf(number, sizeof number, "%u", core->quality);
     put_state(&b, "quality", number);
     char *path = join_path(core->dir, "core-state.txt");
-    if (!write_file(path, b.s)) log_line("no se pudo guardar core-state.txt");
+    bool saved = write_file(path, b.s);
+    if (!saved) log_line("no se pudo guardar core-state.txt");
     free(path);
     free(b.s);
+    return saved;
 }
 
 static void load_value(Core *core, const char *key, const char *value)
@@ -342,6 +344,8 @@ RA_API char *ra_log_init_file(const char *filter, const char *path)
     return copy_string(log_path);
 }
 
+RA_API void ra_core_free(Core *core);
+
 RA_API Core *ra_core_new(const char *config_dir)
 {
     Core *core = calloc(1, sizeof *core);
@@ -365,17 +369,11 @@ RA_API Core *ra_core_new(const char *config_dir)
     snprintf(fp, sizeof fp, "%04X-%04X-%04X-%04X", (unsigned)(h >> 48) & 0xFFFF,
              (unsigned)(h >> 32) & 0xFFFF, (unsigned)(h >> 16) & 0xFFFF, (unsigned)h & 0xFFFF);
     core->fingerprint = copy_string(fp);
-    save(core);
-    char *probe = join_path(core->dir, "core-state.txt");
-    FILE *f = fopen(probe, "rb");
-    free(probe);
-    if (!f) {
+    if (!save(core)) {
         snprintf(last_error, sizeof last_error, "No se puede usar la carpeta %s", core->dir);
-        free(core->dir);
-        free(core);
+        ra_core_free(core);
         return NULL;
     }
-    fclose(f);
     log_line("núcleo creado");
     return core;
 }
