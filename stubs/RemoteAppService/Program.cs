@@ -2,9 +2,12 @@
 // otro programa, un servicio de Windows que aloja el motor; no está en este repositorio.
 // Este sustituto sirve el mismo protocolo por la tubería "RemoteAppService" (un objeto JSON
 // por línea): guarda en memoria una foto del estado, le aplica cada petición, responde a
-// "refresh" con esa foto y avisa de los eventos que causan las peticiones. No tiene red:
-// el registro en el servidor de emparejamiento siempre acaba desconectado.
+// "refresh" con esa foto y avisa de los eventos que causan las peticiones. Escuchar abre de
+// verdad el puerto TCP, pero no sirve nada en él. Por lo demás no tiene red: el registro en
+// el servidor de emparejamiento siempre acaba desconectado.
 using System.IO.Pipes;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -19,6 +22,7 @@ public static class StandInService
 
     static readonly object Lock = new();
     static readonly JsonObject State = NewState();
+    static TcpListener? Listener;
 
     public static Task Main() => ServeAsync(CancellationToken.None);
 
@@ -66,12 +70,16 @@ public static class StandInService
                     State["allow_passwordless"] = (bool)request["allow"]!;
                     break;
                 case "start_listening":
+                    StopListening();
+                    var listener = new TcpListener(IPAddress.Any, (ushort)request["port"]!);
+                    try { listener.Start(); }
+                    catch (SocketException) { listener.Dispose(); break; }
+                    Listener = listener;
                     State["listening"] = true;
-                    State["listen_port"] = (ushort)request["port"]!;
+                    State["listen_port"] = ((IPEndPoint)listener.LocalEndpoint).Port;
                     break;
                 case "stop_listening":
-                    State["listening"] = false;
-                    State["listen_port"] = 0;
+                    StopListening();
                     break;
                 case "rotate_session_password":
                     State["session_password"] = NewPassword();
@@ -99,6 +107,14 @@ public static class StandInService
             }
         }
         return replies;
+    }
+
+    static void StopListening()
+    {
+        Listener?.Dispose();
+        Listener = null;
+        State["listening"] = false;
+        State["listen_port"] = 0;
     }
 
     static JsonObject NewState()

@@ -7,8 +7,10 @@
  * llama el código, para que la app arranque y las pruebas corran:
  *   - El estado local es de verdad y se guarda en core-state.txt, en la carpeta que recibe
  *     ra_core_new (NULL: ~/.remoteapp): identidad, contraseñas, opciones, servidores y perfil.
- *   - No tiene red: ra_host_start devuelve el puerto pedido, pero el registro en el servidor
- *     de emparejamiento y las conexiones como visor fallan con un mensaje que lo dice, y la
+ *   - ra_host_start abre de verdad un socket TCP a la escucha en el puerto pedido (0: el que
+ *     elija el sistema) y devuelve el puerto obtenido, pero no sirve ningún protocolo: un visor
+ *     que conecta no recibe nada. Por lo demás no tiene red: el registro en el servidor de
+ *     emparejamiento y las conexiones como visor fallan con un mensaje que lo dice, y la
  *     presencia de los equipos es desconocida (-1).
  *   - La cuenta es un servicio de inicio de sesión sustituto: acepta el inicio de sesión,
  *     guarda el libreto subido como copia del servidor (account-book.json) y el plan es
@@ -32,16 +34,28 @@
 #include <errno.h>
 
 #ifdef _WIN32
+#include <winsock2.h>
+#include <ws2tcpip.h>
 #include <windows.h>
 #include <direct.h>
 #define RA_API __declspec(dllexport)
 #define MKDIR(p) _mkdir(p)
+typedef SOCKET socket_t;
+#define BAD_SOCKET INVALID_SOCKET
+#define close_socket closesocket
+#define SOCKET_ERROR_TEXT(buf) (snprintf(buf, sizeof buf, "error de Winsock %d", WSAGetLastError()), buf)
 #else
 #include <unistd.h>
 #include <sys/stat.h>
 #include <sys/utsname.h>
+#include <sys/socket.h>
+#include <netinet/in.h>
 #define RA_API __attribute__((visibility("default")))
 #define MKDIR(p) mkdir(p, 0700)
+typedef int socket_t;
+#define BAD_SOCKET (-1)
+#define close_socket close
+#define SOCKET_ERROR_TEXT(buf) ((void)buf, strerror(errno))
 #endif
 
 #define NO_NETWORK "El sustituto del motor no tiene red"
@@ -57,6 +71,7 @@ typedef struct {
     bool listening, first_sync_after_login;
     uint32_t quality;
     uint16_t port;
+    socket_t listener;   /* valid only while listening */
 } Core;
 
 static char last_error[512];
@@ -378,9 +393,12 @@ RA_API Core *ra_core_new(const char *config_dir)
     return core;
 }
 
+RA_API void ra_host_stop(Core *core);
+
 RA_API void ra_core_free(Core *core)
 {
     if (!core) return;
+    ra_host_stop(core);
     char **fields[] = { &core->dir, &core->public_key, &core->fingerprint, &core->session_password,
                         &core->unattended_password, &core->settings_password, &core->server,
                         &core->extra_servers, &core->profile_server, &core->profile_name };
@@ -431,16 +449,42 @@ RA_API char *ra_diagnostics_report(Core *core)
 
 /* ---- host ------------------------------------------------------------------------------- */
 
+/* Listens on every local IPv4 address; nothing is ever accepted or served. */
 RA_API uint16_t ra_host_start(Core *core, uint16_t port, RaDelegate del)
 {
     (void)del;
-    if (port == 0) { set_error("Puerto no válido"); return 0; }
+    ra_host_stop(core);
+    char reason[64];
+#ifdef _WIN32
+    WSADATA wsa;
+    WSAStartup(MAKEWORD(2, 2), &wsa);
+#endif
+    struct sockaddr_in addr = { 0 };
+    socklen_t len = sizeof addr;
+    addr.sin_family = AF_INET;
+    addr.sin_addr.s_addr = htonl(INADDR_ANY);
+    addr.sin_port = htons(port);
+    socket_t s = socket(AF_INET, SOCK_STREAM, 0);
+    if (s == BAD_SOCKET || bind(s, (struct sockaddr *)&addr, sizeof addr) != 0 || listen(s, 16) != 0
+        || getsockname(s, (struct sockaddr *)&addr, &len) != 0) {
+        snprintf(last_error, sizeof last_error, "No se puede escuchar en el puerto %u: %s", port,
+                 SOCKET_ERROR_TEXT(reason));
+        if (s != BAD_SOCKET) close_socket(s);
+        return 0;
+    }
+    core->listener = s;
     core->listening = true;
-    core->port = port;
-    return port;
+    core->port = ntohs(addr.sin_port);
+    return core->port;
 }
 
-RA_API void ra_host_stop(Core *core) { core->listening = false; core->port = 0; }
+RA_API void ra_host_stop(Core *core)
+{
+    if (core->listening) close_socket(core->listener);
+    core->listening = false;
+    core->port = 0;
+}
+
 RA_API char *ra_host_session_password(Core *core) { return copy_string(core->session_password); }
 
 RA_API char *ra_host_rotate_session_password(Core *core)

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using RemoteApp.Core;
 using RemoteApp.Interop;
 
@@ -99,28 +101,41 @@ public class EngineTests
         Assert.False(host.AllowPasswordless);
 
         Assert.False(host.DirectEnabled);
-        host.SetDirectEnabled(true);
+        host.SetDirectEnabled(true); // listens on DirectPort if it is free; the flag is stored either way
         Assert.True(host.DirectEnabled);
-        Assert.Equal((HostController.HostState.Listening, HostController.DirectPort), (host.State, host.Port));
         host.SetDirectEnabled(false);
         Assert.False(host.DirectEnabled);
         Assert.Equal(HostController.HostState.Stopped, host.State);
     }
 
+    static bool Accepts(ushort port)
+    {
+        using var client = new TcpClient();
+        try { client.Connect(IPAddress.Loopback, port); return true; }
+        catch (SocketException) { return false; }
+    }
+
     [Fact]
-    public void StartListensOnTheRequestedPortAndStopClearsPeers()
+    public void StartListensOnARealPortAndStopClosesItAndClearsPeers()
     {
         using var core = NewCore();
         var host = NewHost(core);
-        host.Start(9123);
-        Assert.Equal((HostController.HostState.Listening, (ushort)9123), (host.State, host.Port));
+        host.Start(0);
+        Assert.Equal(HostController.HostState.Listening, host.State);
+        var port = host.Port;
+        Assert.True(Accepts(port));
+
+        using var otherCore = NewCore();
+        var other = NewHost(otherCore);
+        other.Start(port);
+        Assert.Equal(HostController.HostState.Failed, other.State);
+        Assert.Contains($"puerto {port}", other.Message);
+
         host.Peers.Add(new HostController.Peer("AB", DateTimeOffset.Now));
         host.Stop();
         Assert.Equal(HostController.HostState.Stopped, host.State);
         Assert.Empty(host.Peers);
-        host.Start(0);
-        Assert.Equal(HostController.HostState.Failed, host.State);
-        Assert.NotEmpty(host.Message);
+        Assert.False(Accepts(port));
     }
 
     [Fact]
