@@ -18,7 +18,11 @@ public sealed partial class HostController
     }
 
     /// <summary>Una conexión de viewer autenticada (por fingerprint).</summary>
-    public sealed record Peer(string Fingerprint, DateTimeOffset Since);
+    public sealed record Peer(string Fingerprint, DateTimeOffset Since)
+    {
+        /// <summary>El texto de la fila en la lista "Conectados", que enlaza el propio peer.</summary>
+        public override string ToString() => $"{Fingerprint} · desde las {Since:HH:mm}";
+    }
 
     /// <summary>
     /// Applies a full snapshot from the service; every cached service-mode field is replaced, so

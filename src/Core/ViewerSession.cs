@@ -47,6 +47,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
         Title = title;
         SessionMode = mode;
         Control = mode == Mode.Control;
+        _sendsInput = Control;
         RemoteFiles = new RemoteFileBrowser(this);
         _quality = core.DefaultQuality;
         // The pointer below comes from this same instance, so both must outlive every native
@@ -870,7 +871,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
     uint _width;
     uint _height;
     uint _displayCount = 1;
-    bool _sendsInput = true;
+    bool _sendsInput;
     readonly Dictionary<byte, (uint Width, uint Height)> _displaySizes = new();
     int _transferCompletions;
     SessionStats _stats;

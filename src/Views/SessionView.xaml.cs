@@ -522,15 +522,15 @@ public sealed partial class SessionView : UserControl, ISessionTab
         double zoom = e.NewValue / 100.0;
         foreach (RemoteScreenPanel panel in _panels) panel.Zoom = zoom;
         ZoomText.Text = $"{(int)Math.Round(e.NewValue)} %";
-        // The 0.1 margin allows for floating-point values near the limits. At 25 the zoom-out
-        // button is disabled, and at 200 the zoom-in button is.
+        // The 0.1 margin allows for floating-point values near the limits. At 100 the zoom-out
+        // button is disabled, and at 400 the zoom-in button is.
         ZoomOutButton.IsEnabled = e.NewValue > ZoomSlider.Minimum + 0.1;
         ZoomInButton.IsEnabled = e.NewValue < ZoomSlider.Maximum - 0.1;
     }
 
     /// <summary>
-    /// Zoom moves in steps of 25 and is clamped to the slider's range. For example, 100 becomes 75,
-    /// and 40 becomes 25, not 15.
+    /// Zoom moves in steps of 25 and is clamped to the slider's range. For example, 200 becomes 175,
+    /// and 100 stays 100.
     /// </summary>
     private void OnZoomOut(object sender, RoutedEventArgs e) =>
         ZoomSlider.Value = Math.Max(ZoomSlider.Minimum, ZoomSlider.Value - 25);

@@ -193,6 +193,14 @@ public class EngineTests
         Assert.Contains("\"applied\":false", Native.TakeString(Native.ra_profile_apply(core.Raw, file + ".falta")));
     }
 
+    [Fact]
+    public void OnlyAControlSessionStartsSendingInput()
+    {
+        using var core = NewCore();
+        Assert.False(new ViewerSession(core, null!, "Equipo", ViewerSession.Mode.View).SendsInput);
+        Assert.True(new ViewerSession(core, null!, "Equipo", ViewerSession.Mode.Control).SendsInput);
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
