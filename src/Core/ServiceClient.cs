@@ -29,12 +29,15 @@ public sealed class ServiceClient
     public event Action<ServiceEvent>? EventReceived;
     public event Action<bool>? ConnectedChanged;
 
+    private static NamedPipeClientStream NewPipe() =>
+        new(".", PipeName, PipeDirection.InOut, PipeOptions.Asynchronous);
+
     /// <summary>Si el servicio responde antes de <paramref name="timeoutMs"/>; sin él, la app va sola.</summary>
     public static async Task<bool> IsAvailableAsync(int timeoutMs)
     {
         try
         {
-            using var pipe = new NamedPipeClientStream(".", PipeName, PipeDirection.InOut, PipeOptions.Asynchronous);
+            using var pipe = NewPipe();
             await pipe.ConnectAsync(timeoutMs).ConfigureAwait(false);
             return true;
         }
@@ -53,7 +56,7 @@ public sealed class ServiceClient
         {
             try
             {
-                using var pipe = new NamedPipeClientStream(".", PipeName, PipeDirection.InOut, PipeOptions.Asynchronous);
+                using var pipe = NewPipe();
                 await pipe.ConnectAsync(Timeout.Infinite).ConfigureAwait(false);
                 using var reader = new StreamReader(pipe, Encoding.UTF8);
                 _writer = new StreamWriter(pipe, new UTF8Encoding(false)) { AutoFlush = true };

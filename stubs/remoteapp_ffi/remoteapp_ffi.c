@@ -79,14 +79,16 @@ static char *log_path;
 
 /* ---- helpers ---------------------------------------------------------------------------- */
 
-static char *copy_string(const char *s)
+/* The first n chars of s, as a string of its own. */
+static char *copy_n(const char *s, size_t n)
 {
-    if (!s) return NULL;
-    size_t n = strlen(s) + 1;
-    char *d = malloc(n);
+    char *d = malloc(n + 1);
     memcpy(d, s, n);
+    d[n] = 0;
     return d;
 }
+
+static char *copy_string(const char *s) { return s ? copy_n(s, strlen(s)) : NULL; }
 
 static void replace(char **field, const char *value)
 {
@@ -193,16 +195,19 @@ static bool write_file(const char *path, const char *text)
 /* A growing string, for the JSON replies and the state file. */
 typedef struct { char *s; size_t len, cap; } Buf;
 
-static void put(Buf *b, const char *text)
+/* Appends the first n chars of text. */
+static void put_n(Buf *b, const char *text, size_t n)
 {
-    size_t n = strlen(text);
     if (b->len + n + 1 > b->cap) {
         b->cap = (b->len + n + 1) * 2;
         b->s = realloc(b->s, b->cap);
     }
-    memcpy(b->s + b->len, text, n + 1);
+    memcpy(b->s + b->len, text, n);
     b->len += n;
+    b->s[b->len] = 0;
 }
+
+static void put(Buf *b, const char *text) { put_n(b, text, strlen(text)); }
 
 static void put_json_string(Buf *b, const char *text)
 {
@@ -619,11 +624,7 @@ RA_API bool ra_rendezvous_set_extra_servers(Core *core, const char *list)
                 return false;
             }
             if (clean.len) put(&clean, "\n");
-            char *server = malloc((size_t)(end - start) + 1);
-            memcpy(server, start, (size_t)(end - start));
-            server[end - start] = 0;
-            put(&clean, server);
-            free(server);
+            put_n(&clean, start, (size_t)(end - start));
         }
         line += n;
         if (*line == '\r' && line[1] == '\n') line++;
@@ -641,9 +642,7 @@ RA_API char *ra_rendezvous_extra_servers(Core *core)
     put(&b, "[");
     for (const char *s = core->extra_servers; s && *s;) {
         size_t n = strcspn(s, "\n");
-        char *server = malloc(n + 1);
-        memcpy(server, s, n);
-        server[n] = 0;
+        char *server = copy_n(s, n);
         if (b.len > 1) put(&b, ",");
         put(&b, "{");
         put_field(&b, "servidor", server, false);
@@ -755,11 +754,9 @@ RA_API uint32_t ra_session_fs_upload(void *s, const char *local, const char *rem
 
 /* ---- account: a stand-in sign-in service ------------------------------------------------ */
 
-static char *account_file(Core *core, const char *name) { return join_path(core->dir, name); }
-
 static char *account_field(Core *core, const char *name)
 {
-    char *path = account_file(core, "account.json");
+    char *path = join_path(core->dir, "account.json");
     char *json = read_file(path);
     free(path);
     char *value = json_string_field(json, name);
@@ -783,7 +780,7 @@ static void write_account(Core *core, const char *email, const char *password_ha
     put_field(&b, "email", email, false);
     put_field(&b, "password_hash", password_hash, true);
     put(&b, "}");
-    char *path = account_file(core, "account.json");
+    char *path = join_path(core->dir, "account.json");
     write_file(path, b.s);
     free(path);
     free(b.s);
@@ -824,7 +821,7 @@ RA_API char *ra_account_login(Core *core, const char *email, const char *passwor
 
 RA_API void ra_account_logout(Core *core)
 {
-    char *path = account_file(core, "account.json");
+    char *path = join_path(core->dir, "account.json");
     remove(path);
     free(path);
     core->first_sync_after_login = false;
@@ -856,7 +853,7 @@ RA_API char *ra_account_sync(Core *core, const char *entries)
 {
     char *email = account_field(core, "email");
     if (!email) return reply(false, "No hay ninguna sesión iniciada");
-    char *path = account_file(core, "account-book.json");
+    char *path = join_path(core->dir, "account-book.json");
     char *stored = read_file(path);
     char *owner = json_string_field(stored, "email");
     const char *server_entries = owner && !strcmp(owner, email) && stored ? strstr(stored, "\"entries\":") : NULL;
