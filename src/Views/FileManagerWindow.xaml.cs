@@ -198,6 +198,9 @@ public sealed partial class FileManagerWindow : Window
 
     private void ShowAlreadyOpenNotice()
     {
+        // A bar already open holds the password prompt or why the session closed: it stays, and
+        // the window coming forward is the notice.
+        if (RemoteError.IsOpen) return;
         RemoteError.Severity = InfoBarSeverity.Informational;
         RemoteError.Message = "Ya tenías una sesión abierta con este equipo: es esta.";
         RemoteError.IsOpen = true;

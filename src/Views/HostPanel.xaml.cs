@@ -132,10 +132,11 @@ public sealed partial class HostPanel : UserControl
     /// </summary>
     private static async void Flash(FontIcon icon)
     {
-        // The icon reverts after 1.5 s; a second click during that time captures the check glyph
-        // as "original" and leaves it there.
+        // The icon reverts after 1.5 s; a second click during that time leaves the revert to the
+        // first, so the check glyph is never taken as the original.
         const string done = "\uE73E";   // check
         var original = icon.Glyph;
+        if (original == done) return;
         icon.Glyph = done;
         await System.Threading.Tasks.Task.Delay(1500);
         icon.Glyph = original;

@@ -282,12 +282,9 @@ internal sealed class RemoteScreenPanel
             return;
         }
 
-        if (otherPanel)
-        {
-            // A drag crossed into another display: that one becomes the target so the release
-            // reaches it too.
-            _session.SetInputTarget(panel.Display);
-        }
+        // The display under the pointer becomes the target, so a drag that crosses into another
+        // display, or back onto this one, sends its moves and the release there.
+        _session.SetInputTarget(panel.Display);
 
         // Recorded before sending, so a later exit or release outside every frame knows where the
         // pointer was left.
@@ -367,11 +364,7 @@ internal sealed class RemoteScreenPanel
         // The release goes to the panel under the pointer, which a drag may have moved to another display.
         if (Resolve(e) is (var panel, var p))
         {
-            if (!ReferenceEquals(panel, this))
-            {
-                _session.SetInputTarget(panel.Display);
-            }
-
+            _session.SetInputTarget(panel.Display);
             _lastMove = (panel.Display, p);
             _session.PointerButton((float)p.X, (float)p.Y, button, false, CurrentMods());
             return;

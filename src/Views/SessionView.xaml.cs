@@ -29,6 +29,7 @@ public sealed partial class SessionView : UserControl, ISessionTab
     /// </summary>
     private readonly DispatcherTimer _transfersTimer = new() { Interval = TimeSpan.FromMilliseconds(500) };
     private bool _shutDown;
+    private DispatcherQueueTimer? _noticeTimer;
     private bool _updatingDisplays, _updatingPrivacy = false, _updatingQuality;
 
     /// <summary>
@@ -135,8 +136,10 @@ public sealed partial class SessionView : UserControl, ISessionTab
     private void ShowAlreadyOpenNotice()
     {
         AlreadyOpenBar.IsOpen = true;
-        // This is a one-shot timer. Each notice starts its own and hides the bar after 4 seconds.
-        var timer = DispatcherQueue.CreateTimer();
+        // This is a one-shot timer. A new notice stops the one before, so the bar hides 4 seconds
+        // after the latest.
+        _noticeTimer?.Stop();
+        var timer = _noticeTimer = DispatcherQueue.CreateTimer();
         timer.Interval = TimeSpan.FromSeconds(4);
         timer.IsRepeating = false;
         timer.Tick += (_, _) => AlreadyOpenBar.IsOpen = false;

@@ -49,7 +49,7 @@ internal static class SettingsGate
 
         var hint = new TextBlock {
             Text = App.Host.SettingsPasswordIsDefault
-                ? "De fábrica es 1234. Conviene cambiarla dentro."
+                ? "Sigue siendo la de fábrica. Conviene cambiarla dentro."
                 : "La que configuraste en Seguridad.",
             TextWrapping = TextWrapping.Wrap,
             Opacity = 0.7

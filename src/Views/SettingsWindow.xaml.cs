@@ -40,7 +40,8 @@ public sealed partial class SettingsWindow : Window
                 Host.ExtraServers.Select(x => x.Server));
             // Any host property change re-reads every field on the Access, Server and Security
             // pages. That is why all the writes back go through the _syncing flags.
-            Host.PropertyChanged += (_, _) => RefreshState();
+            System.ComponentModel.PropertyChangedEventHandler onHost = (_, _) => RefreshState();
+            Host.PropertyChanged += onHost;
 
             // Los otros servidores van con su propio QUIC y su propio
             // estado, así que no vienen en ningún evento de HostController.
@@ -49,15 +50,17 @@ public sealed partial class SettingsWindow : Window
             poll.Interval = TimeSpan.FromSeconds(2);
             poll.Tick += (_, _) => RefreshExtraServers();
             poll.Start();
-            // Stopping the timer on Closed keeps it from rebuilding rows on a window that is
-            // already gone.
-            Closed += (_, _) => poll.Stop();
+            // Stopping the timer and dropping the handler on Closed keeps them from refreshing a
+            // window that is already gone, and the host from holding on to it.
+            Closed += (_, _) => { poll.Stop(); Host.PropertyChanged -= onHost; };
         }
 
         if (App.Account is { } account)
         {
             account.Refresh();
-            account.PropertyChanged += (_, _) => RefreshAccount();
+            System.ComponentModel.PropertyChangedEventHandler onAccount = (_, _) => RefreshAccount();
+            account.PropertyChanged += onAccount;
+            Closed += (_, _) => account.PropertyChanged -= onAccount;
             _ = account.LoadInfoAsync();
         }
         RefreshState();
