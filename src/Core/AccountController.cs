@@ -157,11 +157,16 @@ public sealed class AccountController : ObservableBase
     public async Task LogoutAsync()
     {
         // Sube lo que queda pendiente, para que lo añadido en este equipo se quede
-        // en el servidor aunque se cierre la sesión.
+        // en el servidor aunque se cierre la sesión. Una sincronización en curso se espera
+        // antes: la de aquí se descartaría, y aquélla adoptaría el libreto ya vaciado.
+        while (Syncing)
+            await Task.Delay(50);
         if (CanSync)
             await SyncAsync();
 
         var raw = _core.Raw;
+        // No sync may start while the core logs out; Refresh below reads the real state back.
+        LoggedIn = false;
         await Task.Run(() => Native.ra_account_logout(raw));
         // El libreto vuelve a ser el neutro de antes de vincularse. Sin esto el
         // viejo se subiría en el siguiente inicio de sesión: en un equipo compartido
@@ -237,8 +242,10 @@ public sealed class AccountController : ObservableBase
             LastSync = DateTimeOffset.Now;
 
             // Adopt only when the server reports changes, so an unchanged reply does not rewrite
-            // the local file or redraw.
-            if (result.Changed && result.Entries is not null)
+            // the local file or redraw, and only while the book is still the one uploaded: an edit
+            // made during the wait goes up in a later sync, and adopting now would drop it.
+            if (result.Changed && result.Entries is not null
+                && System.Text.Json.JsonSerializer.Serialize(_book.BookEntries()) == entries)
                 _book.AdoptSynced(result.Entries);
         }
         finally

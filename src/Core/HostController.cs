@@ -421,8 +421,12 @@ public sealed partial class HostController : ObservableBase
         // El motor deja en vigor el efectivo (incluido default embebido): mostrar ESO.
         ServerAddress = string.IsNullOrEmpty(clean) ? CoreHandle.DefaultRendezvousServer ?? string.Empty : clean;
         // State is reset to Idle first because StartRendezvous returns early while Registered,
-        // Starting or Disconnected, and would otherwise not reconnect.
+        // Starting or Disconnected, and would otherwise not reconnect. The old server's ID goes
+        // with it; the new server's comes with its registration.
         Rendezvous = RendezvousState.Idle;
+        DeviceId = 0;
+        Notify(nameof(FormattedId));
+        Notify(nameof(IsRegistered));
         StartRendezvous();
     }
 

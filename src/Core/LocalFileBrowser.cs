@@ -90,6 +90,7 @@ public sealed class LocalFileBrowser : ObservableBase
 	{
 		// Each id is tried separately, so one failure does not stop the rest. Only the last error
 		// stays in Error.
+		string? failed = null;
 		foreach (var id in ids)
 		{
 			try
@@ -97,11 +98,12 @@ public sealed class LocalFileBrowser : ObservableBase
 				if (Directory.Exists(id)) Directory.Delete(id, recursive: true);
 				else File.Delete(id);
 			}
-			catch (Exception e) { Error = e.Message; }
+			catch (Exception e) { failed = e.Message; }
 		}
-		// Refresh always runs, even after errors. It clears Error unless the listing itself fails,
-		// so a delete error can be hidden by the refresh.
+		// Refresh always runs, even after errors. It clears Error, so the delete error is set
+		// again after it, unless the listing itself failed and says so.
 		Refresh();
+		Error ??= failed;
 	}
 
 	public void Rename(string id, string newName)
