@@ -293,7 +293,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
     /// </summary>
     public void SetVideoPaused(bool paused)
     {
-        // Guard FilesOnly here, not at both shell call sites (THE-129)
+        // Guard FilesOnly here, not at both shell call sites.
         if (_session != nint.Zero && !FilesOnly) Native.ra_session_set_video_paused(_session, paused);
     }
 
@@ -454,7 +454,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
         Native.ra_session_set_input_target(_session, InputTarget);
     }
 
-    // ─── Video pause tracking (THE-123) ────────────────────────────────────────
+    // ─── Video pause tracking ──────────────────────────────────────────────────
     // A session's video is decoded only while some window is actually showing it.
     readonly HashSet<object> _shownWindows = [];
 
@@ -477,7 +477,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
         if (_session == nint.Zero || _inputTarget == display) return;
         InputTarget = display;
         Native.ra_session_set_input_target(_session, display);
-        UpdatePrimarySize();   // coordinates are relative to the input target (THE-131)
+        UpdatePrimarySize();   // coordinates are relative to the input target
     }
 
     void UpdatePrimarySize()
@@ -505,7 +505,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
         if (_session == nint.Zero) return false;
         var id = Native.ra_session_send_file(_session, path);
         // A zero id means the native side started nothing, so no Transfers entry is made.
-        if (id == 0) return false;   // file unreadable / over the cap (THE-147)
+        if (id == 0) return false;   // file unreadable / over the cap
         AddTransfer(new Transfer(id, System.IO.Path.GetFileName(path), outgoing: true));
         return true;
     }
