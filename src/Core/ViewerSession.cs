@@ -17,12 +17,12 @@ namespace RemoteApp.Core;
 /// </summary>
 public sealed class ViewerSession : ObservableBase, IDisposable
 {
+    readonly CoreHandle _core;
+    readonly DispatcherQueue _ui;
     /// <summary>
     /// Owns the native session handle; zero means no live session, and every input, display and
     /// file call checks it before touching native code.
     /// </summary>
-    readonly CoreHandle _core;
-    readonly DispatcherQueue _ui;
     nint _session;
     /// <summary>
     /// Held in a field so the delegate behind the function pointer given to native code is not
@@ -82,7 +82,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
     public byte CurrentDisplay { get => _currentDisplay; private set => Set(ref _currentDisplay, value); }
     public bool ShowsAllDisplays { get => _showsAllDisplays; private set => Set(ref _showsAllDisplays, value); }
     public byte InputTarget { get => _inputTarget; private set => Set(ref _inputTarget, value); }
-    public System.Collections.Generic.IReadOnlyList<byte> ActiveDisplays =>
+    public IReadOnlyList<byte> ActiveDisplays =>
         _showsAllDisplays
             ? Enumerable.Range(0, (int)Math.Max(1u, DisplayCount)).Select(static i => (byte)i).ToArray()
             : new[] { _currentDisplay };
@@ -577,9 +577,9 @@ public sealed class ViewerSession : ObservableBase, IDisposable
         // The size is only for the progress display; if it cannot be read, the total stays 0 until
         // a progress event reports a larger one.
         try { size = (ulong)new System.IO.FileInfo(localPath).Length; } catch { }
-        var requestId = Native.ra_session_fs_upload(_session, localPath, remoteDir);
-        if (requestId == 0) return;
-        AddTransfer(new Transfer(requestId, name, outgoing: true) { Total = size });
+        var id = Native.ra_session_fs_upload(_session, localPath, remoteDir);
+        if (id == 0) return;
+        AddTransfer(new Transfer(id, name, outgoing: true) { Total = size });
     }
 
     /// <summary>Dedups by id — may already have arrived via event before this runs.</summary>
@@ -667,7 +667,7 @@ public sealed class ViewerSession : ObservableBase, IDisposable
                     var auth = (RaAuth)code;
                     if (auth != RaAuth.Ok)
                     {
-                        Status = (RaAuth)code switch
+                        Status = auth switch
                         {
                             RaAuth.BadPassword       => _password == null
                                                         ? "Ese equipo pide una contraseña para entrar"
@@ -683,15 +683,15 @@ public sealed class ViewerSession : ObservableBase, IDisposable
                         };
                         // Only re-ask for a password when one would actually help —
                         // not "no access configured" or "blocked", which no retry fixes.
-                        AsksPassword = (RaAuth)code is not (RaAuth.Throttled or RaAuth.NoAccessConfigured or RaAuth.Blocked);
+                        AsksPassword = auth is not (RaAuth.Throttled or RaAuth.NoAccessConfigured or RaAuth.Blocked);
                     }
-                    _esperabaAprobacion = (RaAuth)code == RaAuth.PendingUserApproval;
+                    _esperabaAprobacion = auth == RaAuth.PendingUserApproval;
                     // Either way this round is over — two failure cards must never show at once.
-                    if ((RaAuth)code == RaAuth.Ok) AsksPassword = false;
+                    if (auth == RaAuth.Ok) AsksPassword = false;
                     // The stored message is shown later if the host then disconnects with
                     // AuthFailed. Ok and a pending approval keep no message.
-                    _authFailure = (RaAuth)code is RaAuth.Ok or
-                                             RaAuth.PendingUserApproval ? null : Status;
+                    _authFailure = auth is RaAuth.Ok or
+                                   RaAuth.PendingUserApproval ? null : Status;
                     break;
 
                 case RaViewerEventKind.Started:
