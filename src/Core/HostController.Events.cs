@@ -1,6 +1,4 @@
 using System.Text.Json;
-using RemoteApp.Interop;
-using static RemoteApp.Interop.Native;
 
 namespace RemoteApp.Core;
 
