@@ -18,8 +18,8 @@ public sealed class AccountController : ObservableBase
     private readonly CoreHandle _core;
     private readonly AddressBook _book;
 
-    private readonly Microsoft.UI.Dispatching.DispatcherQueueTimer _debounce;
-    private readonly Microsoft.UI.Dispatching.DispatcherQueueTimer _periodic;
+    private readonly DispatcherQueueTimer _debounce;
+    private readonly DispatcherQueueTimer _periodic;
 
     public bool LoggedIn { get; private set; }
     public bool MustChangePassword { get; private set; }
@@ -89,7 +89,7 @@ public sealed class AccountController : ObservableBase
 
         // The timers are created on the calling thread's dispatcher queue, so the controller must
         // be built on a UI thread; GetForCurrentThread returns null elsewhere.
-        var queue = Microsoft.UI.Dispatching.DispatcherQueue.GetForCurrentThread();
+        var queue = DispatcherQueue.GetForCurrentThread();
         _debounce = queue.CreateTimer();
         _debounce.Interval = TimeSpan.FromSeconds(1.5);
         _debounce.IsRepeating = false;
@@ -225,7 +225,7 @@ public sealed class AccountController : ObservableBase
             var raw = _core.Raw;
             // The book is serialized on the UI thread before the await, so later edits do not race
             // the upload.
-            var entries = System.Text.Json.JsonSerializer.Serialize(_book.BookEntries());
+            var entries = JsonSerializer.Serialize(_book.BookEntries());
 
             var json = await Task.Run(() =>
                 Native.TakeString(Native.ra_account_sync(raw, entries)));
@@ -245,7 +245,7 @@ public sealed class AccountController : ObservableBase
             // the local file or redraw, and only while the book is still the one uploaded: an edit
             // made during the wait goes up in a later sync, and adopting now would drop it.
             if (result.Changed && result.Entries is not null
-                && System.Text.Json.JsonSerializer.Serialize(_book.BookEntries()) == entries)
+                && JsonSerializer.Serialize(_book.BookEntries()) == entries)
                 _book.AdoptSynced(result.Entries);
         }
         finally

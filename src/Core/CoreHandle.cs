@@ -30,7 +30,7 @@ public sealed class CoreHandle : IDisposable
     public QualityPreset DefaultQuality
     {
         // Values above 2 from the core are clamped to 2 so the cast stays within the presets.
-        get => (QualityPreset)Math.Min(Native.ra_viewer_default_quality(Raw), 2u);
+        get => (QualityPreset)Math.Min(Native.ra_viewer_default_quality(Raw), (uint)QualityPreset.Quality);
         set => Native.ra_viewer_set_default_quality(Raw, (uint)value);
     }
 

@@ -23,11 +23,11 @@ public static class DeviceId
         {
             if (!char.IsAsciiDigit(ch)) continue;
             // More than nine digits is rejected, not truncated; "1234567890" returns null.
-            if (count == 9) return null;   // more than nine digits: ambiguous
+            if (count == 9) return null;
             digits[count++] = ch;
         }
         if (count != 9) return null;
         // Nine digits always fit in uint (max 999 999 999), so TryParse only guards the format.
-        return uint.TryParse(digits, out var id) ? id : (uint?)null;
+        return uint.TryParse(digits, out var id) ? id : null;
     }
 }
