@@ -31,8 +31,8 @@ public sealed class AddressBook
     {
         Vista = vista;
         // The flag suppresses Changed inside Persist so a view switch never triggers an upload.
-        _adopting = true;
-        try { Persist(); } finally { _adopting = false; }
+        _suppressChanged = true;
+        try { Persist(); } finally { _suppressChanged = false; }
     }
 
     /// <summary>
@@ -136,8 +136,8 @@ public sealed class AddressBook
 
         // Local entries absent from the server's list are discarded here.
         Saved = adopted;
-        _adopting = true;
-        try { Persist(); } finally { _adopting = false; }
+        _suppressChanged = true;
+        try { Persist(); } finally { _suppressChanged = false; }
         // Adopted rather than Changed, so the redraw does not schedule another upload of what was
         // just received.
         Adopted?.Invoke();
@@ -170,12 +170,12 @@ public sealed class AddressBook
         // Created empty groups belong to the account too and are cleared along with the saved
         // entries.
         Groups.Clear();
-        _adopting = true;
-        try { Persist(); } finally { _adopting = false; }
+        _suppressChanged = true;
+        try { Persist(); } finally { _suppressChanged = false; }
         Adopted?.Invoke();
     }
 
-    private bool _adopting;
+    private bool _suppressChanged;
 
     private void Persist()
     {
@@ -197,7 +197,7 @@ public sealed class AddressBook
             // A book that fails to persist simply won't outlive the session.
         }
         // Changed fires even when the write failed, so the in-memory edit is still uploaded.
-        if (!_adopting) Changed?.Invoke();
+        if (!_suppressChanged) Changed?.Invoke();
     }
 
     public void Save(SavedConnection connection)
