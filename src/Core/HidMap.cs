@@ -7,11 +7,9 @@ namespace RemoteApp.Core;
 internal static class HidMap
 {
 	// Teclas OEM de Win32 que VirtualKey no nombra.
+	// These values are Win32 virtual-key codes. Their HID codes below follow the US key positions,
+	// not the characters the keys produce.
 	const VirtualKey OemMinus = (VirtualKey)0xBD;
-	/// <summary>
-	/// These values are Win32 virtual-key codes. Their HID codes below follow the US key positions,
-	/// not the characters the keys produce.
-	/// </summary>
 	const VirtualKey OemPlus = (VirtualKey)0xBB;
 	const VirtualKey Oem4 = (VirtualKey)0xDB;
 	const VirtualKey Oem6 = (VirtualKey)0xDD;

@@ -1,27 +1,23 @@
 namespace RemoteApp.Core;
 
 /// <summary>
-/// Quality preset for the video stream.
+/// Quality preset for the video stream. Values are fixed because the preset is shared with the
+/// remote side as a number.
 /// </summary>
 public enum QualityPreset : uint
 {
-    /// <summary>
-    /// Values are fixed because the preset is shared with the remote side as a number.
-    /// </summary>
     Speed = 0,
     Balanced = 1,
     Quality = 2,
 }
 
 /// <summary>
-/// Modifier key bits. One byte, power-of-two values.
+/// Modifier key bits. One byte, power-of-two values. Bits combine, so Ctrl plus Shift is 3; only
+/// the low five bits are used.
 /// </summary>
 [Flags]
 public enum InputMods : byte
 {
-    /// <summary>
-    /// Bits combine, so Ctrl plus Shift is 3; only the low five bits are used.
-    /// </summary>
     None = 0,
     Shift = 1 << 0,
     Ctrl = 1 << 1,

@@ -71,8 +71,8 @@ internal static partial class Native
     // ---- Core / session -------------------------------------------------------
     [LibraryImport(Lib)] internal static partial void ra_session_free(nint session);
     /// <summary>
-    /// Modifier bytes across the input calls are built from the Mods flags, so a new bit must be
-    /// added there and natively together.
+    /// Modifier bytes across the input calls are built from the InputMods flags, so a new bit must
+    /// be added there and natively together.
     /// </summary>
     [LibraryImport(Lib)] internal static partial void ra_session_pointer_move(nint session, float x, float y, byte mods);
     [LibraryImport(Lib)] internal static partial void ra_session_release_all(nint session);
