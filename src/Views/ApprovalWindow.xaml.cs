@@ -7,7 +7,7 @@ using Microsoft.UI.Xaml.Controls;
 
 /// <summary>
 /// Petición de conexión entrante, en un diálogo siempre encima de cualquier otra cosa.
-/// Se niega sola a los 60 s (Programa.md §5: sin respuesta, denegado).
+/// Se niega sola a los 60 s: sin respuesta, denegado.
 /// </summary>
 public sealed partial class ApprovalWindow : Window
 {
@@ -40,7 +40,7 @@ public sealed partial class ApprovalWindow : Window
         FingerprintText.Text = string.IsNullOrEmpty(fingerprint) ? "(desconocida)" : fingerprint;
         if (!string.IsNullOrEmpty(caller))
         {
-            // El mostrador (Programa.md §15-8, §15-2): el helper ya verificó al llamante.
+            // El helper ya verificó al llamante.
             CallerText.Text = caller;
             CallerText.Visibility = Visibility.Visible;
             QuestionText.Text = "quiere controlar este equipo sin contraseña. ¿Le dejas?";

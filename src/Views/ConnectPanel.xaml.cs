@@ -8,7 +8,7 @@ using Microsoft.UI.Xaml.Input;
 namespace RemoteApp.Views;
 
 /// <summary>
-/// Formulario de conexión saliente (Programa.md §4-2 el cliente, §6 UX): o ID + contraseña, o
+/// Formulario de conexión saliente: o ID + contraseña, o
 /// dirección + contraseña para conectar sin pasar por el rendezvous.
 /// </summary>
 public sealed partial class ConnectPanel : UserControl
@@ -38,7 +38,7 @@ public sealed partial class ConnectPanel : UserControl
         UpdateRememberAvailability();
     }
 
-    /// <summary>Guardar equipos es de la cuenta (Programa.md §9), no del equipo.</summary>
+    /// <summary>Guardar equipos es de la cuenta, no del equipo.</summary>
     private bool CanRemember => App.Account?.CanSync ?? false;
 
     private void UpdateRememberAvailability()
@@ -67,7 +67,7 @@ public sealed partial class ConnectPanel : UserControl
         {
             return;
         }
-        // Solo la mitad que toca; la otra, colapsada (Programa.md §6: sin pestañas, sin ruido).
+        // Solo la mitad que toca; la otra, colapsada: sin pestañas, sin ruido.
         IdForm.Visibility = ById ? Visibility.Visible : Visibility.Collapsed;
         DirectForm.Visibility = ById ? Visibility.Collapsed : Visibility.Visible;
         Subtitle.Text = ById
@@ -77,8 +77,8 @@ public sealed partial class ConnectPanel : UserControl
     }
 
     /// <summary>
-    /// Conectar por ID es inútil si tu equipo no está registrado en el rendezvous (Programa.md §4-2).
-    /// Esto lo avisa (Programa.md §15-8).
+    /// Conectar por ID es inútil si tu equipo no está registrado en el rendezvous.
+    /// Esto lo avisa.
     /// </summary>
     private void UpdateRendezvousWarning()
     {
@@ -91,7 +91,7 @@ public sealed partial class ConnectPanel : UserControl
     }
 
     /// <summary>
-    /// Pega del portapapeles y rellena el formulario (Programa.md §15-8): el ID y la clave llegan
+    /// Pega del portapapeles y rellena el formulario: el ID y la clave llegan
     /// juntos, en líneas distintas, a veces el mensaje entero con los dos dentro.
     ///
     /// ID y dirección se distinguen por forma: la dirección tiene puntos y dos puntos ("192.168.1.5:2222"),
@@ -134,7 +134,7 @@ public sealed partial class ConnectPanel : UserControl
                 foundAddress = true;
                 continue;
             }
-            // Una dirección del rendezvous casi seguro: 52 letras y números (Address.cs).
+            // Una dirección del rendezvous casi seguro: 52 letras y números.
             if (part.Length == 52 && part.All(c => char.IsAsciiLetterUpper(c) || char.IsAsciiDigit(c)))
             {
                 continue;
@@ -271,8 +271,8 @@ public sealed partial class ConnectPanel : UserControl
             var existing = AddressBook.Shared.FindByDeviceId(id);
             if (existing != null)
             {
-                // Ya está: no se guardan dos veces ni se pisa (Programa.md §15-8) — ni se crea otro
-                // grupo con el mismo ID (Programa.md §15-14).
+                // Ya está: no se guardan dos veces ni se pisa, ni se crea otro
+                // grupo con el mismo ID.
                 ShowWarning("Ese ID ya está guardado como «" + existing.Alias + "»; no se ha añadido otra vez.");
                 return;
             }
