@@ -140,7 +140,7 @@ namespace RemoteApp {
                 Host.StartRendezvous();
                 // Direct listening on port 7777 happens only without the service.
                 if (Service == null && Host.DirectEnabled)
-                    Host.Start(7777);
+                    Host.Start(HostController.DirectPort);
                 Account = new AccountController(Core, AddressBook.Shared);
             }
             Autostart.Refresh();
@@ -163,7 +163,7 @@ namespace RemoteApp {
 
         /// <summary>Pregunta si hay versión nueva y, si la hay, ofrece instalarla. Solo avisa si la hay —o si pidió
         /// comprobarlo a mano—, para no molestar al arrancar por nada.</summary>
-        public static async Task CheckForUpdatesAsync(Microsoft.UI.Xaml.Window? window, bool silentIfNone) {
+        public static async Task CheckForUpdatesAsync(Window? window, bool silentIfNone) {
             var found = await Updater.CheckAsync();
             var root = window?.Content?.XamlRoot;
             // Without a XamlRoot no dialog can be shown, so nothing is reported even if an update
@@ -208,10 +208,10 @@ namespace RemoteApp {
             _tray = new TrayIcon("RemoteApp") {
                 OnOpen = () => _ui?.TryEnqueue(() => { ShowMainWindow(appWindow, window); }),
                 OnQuit = () => _ui?.TryEnqueue(QuitApp),
-                Sessions = RemoteApp.Views.OpenSessions.List,
+                Sessions = OpenSessions.List,
                 OnSession = (sessionId) => _ui?.TryEnqueue(() => {
                     // Una sesión cerrada a mitad de la lista no debe dejar el clic sin respuesta.
-                    if (!RemoteApp.Views.OpenSessions.Activate(sessionId)) ShowMainWindow(appWindow, window);
+                    if (!OpenSessions.Activate(sessionId)) ShowMainWindow(appWindow, window);
                 }),
             };
             // Sin sesiones abiertas, la lista de tareas no ofrece nada que anclar a medias.
@@ -219,7 +219,7 @@ namespace RemoteApp {
         }
 
         static void ShowMainWindow(Microsoft.UI.Windowing.AppWindow appWindow, Window window) {
-            (window as RemoteApp.Views.SessionsWindow)?.SelectHome();
+            (window as SessionsWindow)?.SelectHome();
             appWindow.Show(); window.Activate(); appWindow.MoveInZOrderAtTop();
         }
 
@@ -266,7 +266,7 @@ namespace RemoteApp {
         }
 
         /// <summary>
-        /// Displaya la ventana de sesiones y la trae al frente. Usa la misma técnica de
+        /// Muestra la ventana de sesiones y la trae al frente. Usa la misma técnica de
         /// re-activación que el click normal.
         /// </summary>
         void ShowExistingWindow() {
@@ -284,7 +284,7 @@ namespace RemoteApp {
             const string open = "--sesion ";
             // Example: "--sesion abc" activates session "abc"; if it doesn't exist or the text
             // doesn't start like that, the main window is shown.
-            if (peeked.StartsWith(open, StringComparison.Ordinal) && RemoteApp.Views.OpenSessions.Activate(peeked[open.Length..].Trim())) return;
+            if (peeked.StartsWith(open, StringComparison.Ordinal) && OpenSessions.Activate(peeked[open.Length..].Trim())) return;
             ShowMainWindow(_window.AppWindow, _window);
         }
 

@@ -3,7 +3,7 @@ using Microsoft.UI.Xaml;
 namespace RemoteApp.Views;
 
 /// <summary>
-/// Contract between the <see cref="MainWindow"/> tab strip and one of its tabs.
+/// Contract between the <see cref="SessionsWindow"/> tab strip and one of its tabs.
 /// </summary>
 public interface ISessionTab
 {

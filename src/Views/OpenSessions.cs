@@ -1,3 +1,5 @@
+using RemoteApp.Core;
+
 namespace RemoteApp.Views;
 
 /// <summary>Viewer sessions open in this process, listed in the taskbar jump list and reachable by id.</summary>
@@ -8,20 +10,20 @@ internal static class OpenSessions
     /// drops all of its entries together.
     /// </summary>
     private sealed record Entry(
-        RemoteApp.Core.ConnectionTarget Target, object Owner, RemoteApp.Core.ViewerSession Session,
-        System.Action Bring, System.Action Notice)
+        ConnectionTarget Target, object Owner, ViewerSession Session,
+        Action Bring, Action Notice)
     {
         /// <summary>
         /// Random id fixed at creation, so a jump-list entry keeps pointing at the same session
         /// while others open and close.
         /// </summary>
-        public string Id { get; } = System.Guid.NewGuid().ToString("N");
+        public string Id { get; } = Guid.NewGuid().ToString("N");
     }
 
-    private static readonly System.Collections.Generic.List<Entry> s_open = new();
+    private static readonly List<Entry> s_open = new();
 
-    public static void Register(RemoteApp.Core.ConnectionTarget target, object owner,
-        RemoteApp.Core.ViewerSession session, System.Action bring, System.Action notice)
+    public static void Register(ConnectionTarget target, object owner,
+        ViewerSession session, Action bring, Action notice)
     {
         s_open.Add(new Entry(target, owner, session, bring, notice));
         Changed();
@@ -36,17 +38,17 @@ internal static class OpenSessions
     }
 
     /// <summary>(id, label) for the shell jump list.</summary>
-    public static System.Collections.Generic.IReadOnlyList<(string Id, string Label)> List()
+    public static IReadOnlyList<(string Id, string Label)> List()
     {
-        var result = new System.Collections.Generic.List<(string, string)>();
+        var result = new List<(string, string)>();
         foreach (var entry in s_open)
         {
             // Live sessions get no suffix; any phase other than Live or Closed counts as still
             // connecting.
             var state = entry.Session.State switch
             {
-                RemoteApp.Core.ViewerSession.Phase.Live => string.Empty,
-                RemoteApp.Core.ViewerSession.Phase.Closed => " — desconectada",
+                ViewerSession.Phase.Live => string.Empty,
+                ViewerSession.Phase.Closed => " — desconectada",
                 _ => " — conectando…",
             };
 
@@ -78,13 +80,13 @@ internal static class OpenSessions
     private static void Changed() => TaskbarJumpList.Update(List());
 
     /// <summary>If a session to the same destination is still open, brings it forward and shows its notice.</summary>
-    public static bool TryActivateExisting(RemoteApp.Core.ConnectionTarget target)
+    public static bool TryActivateExisting(ConnectionTarget target)
     {
         foreach (var entry in s_open)
         {
             // Closed sessions are skipped, so a new connection to that destination opens a fresh
             // viewer instead.
-            if (entry.Target.SameDestination(target) && entry.Session.State != RemoteApp.Core.ViewerSession.Phase.Closed)
+            if (entry.Target.SameDestination(target) && entry.Session.State != ViewerSession.Phase.Closed)
             {
                 entry.Bring();
                 entry.Notice();
