@@ -79,20 +79,20 @@ public sealed partial class AddressBookView : UserControl
 
     private void OnPresenceTick(object? sender, object e)
     {
-        var core = App.Host;
+        var host = App.Host;
         // There is no work without a host or without rows that have a device ID. Rows reached only
         // by address never get a dot.
-        if (core == null || _presenceRows.Count == 0) return;
+        if (host == null || _presenceRows.Count == 0) return;
         // Reads the state the host holds now and only then asks for fresh presence, so whatever
         // that request brings is read on a later tick. Each dot can therefore trail the real state
         // by one 2-second interval.
         foreach (var (id, state) in _presenceRows)
-            state.State = core.IsOnline(id);
+            state.State = host.IsOnline(id);
 
         // The same device can appear both as a saved entry and as a recent, so IDs are
         // deduplicated before asking.
         var ids = _presenceRows.Select(r => r.Id).Distinct().ToArray();
-        core.RequestPresence(ids);
+        host.RequestPresence(ids);
     }
 
     // ----------------------------------------------------------- search/fill
@@ -112,7 +112,7 @@ public sealed partial class AddressBookView : UserControl
     private bool Matches(ConnectionTarget target, string label, string? group)
     {
         if (_query.Length == 0) return true;
-        return eq(label) || eq(target.Subtitle) || eq(target.Address) || eq(group);
+        return ContainsQuery(label) || ContainsQuery(target.Subtitle) || ContainsQuery(target.Address) || ContainsQuery(group);
     }
 
     // ------------------------------------------------------------ refresh
@@ -452,7 +452,7 @@ public sealed partial class AddressBookView : UserControl
     /// <summary>
     /// Matches returns early on an empty query, so this is never asked to match an empty string.
     /// </summary>
-    private bool eq(string? s) => s is not null && s.Contains(_query, StringComparison.OrdinalIgnoreCase);
+    private bool ContainsQuery(string? s) => s is not null && s.Contains(_query, StringComparison.OrdinalIgnoreCase);
 
     /// <summary>One grouped section: the group's name, its title and its connections — in the list or in the grid.</summary>
     public sealed record GroupSection(string? Name, string Title, bool CanDelete,

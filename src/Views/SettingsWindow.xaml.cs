@@ -96,10 +96,10 @@ public sealed partial class SettingsWindow : Window
         // While this flag is set, OnTogglePasswordless and OnToggleDirect return at once, so
         // showing the host's values does not write them straight back. The one flag covers both
         // switches.
-        _syncingPasswordless = true;
+        _syncingAccess = true;
         PasswordlessToggle.IsOn = Host.AllowPasswordless;
         DirectToggle.IsOn = Host.DirectEnabled;
-        _syncingPasswordless = false;
+        _syncingAccess = false;
 
         string? embedded = CoreHandle.DefaultRendezvousServer;
         ServerHelp.Text = embedded != null
@@ -111,9 +111,9 @@ public sealed partial class SettingsWindow : Window
         // puesto controlado por otro, abrir ajustes y ver el campo vacío
         // invitaría a borrarlo y «arreglar» la conexión a costa de otro
         // servidor.
-        if (Host.Profile is (var provider, var display, var locked) && locked)
+        if (Host.Profile is (var provider, var server, var locked) && locked)
         {
-            ServerBox.Text = display;
+            ServerBox.Text = server;
             ServerBox.IsEnabled = false;
             SaveServerButton.IsEnabled = false;
             ServerHelp.Text =
@@ -158,7 +158,7 @@ public sealed partial class SettingsWindow : Window
 
         // The same flag also guards the session-tabs, quality and shortcut handlers, since all of
         // them are filled in here.
-        _syncingAutostart = true;
+        _syncingSystem = true;
         AutostartToggle.IsOn = Autostart.Enabled;
         StartHiddenToggle.IsOn = Autostart.StartHidden;
         // Starting hidden only matters when the app starts with Windows, so the switch follows the
@@ -173,7 +173,7 @@ public sealed partial class SettingsWindow : Window
         // With no core loaded the switch shows on and is disabled, so its handler never writes.
         AdaptShortcutsToggle.IsOn = App.Core?.AdaptShortcuts ?? true;
         AdaptShortcutsToggle.IsEnabled = App.Core != null;
-        _syncingAutostart = false;
+        _syncingSystem = false;
 
         bool viaService = Host?.ViaService ?? false;
         bool installed = ServiceInstaller.AgentAvailable;
@@ -215,14 +215,14 @@ public sealed partial class SettingsWindow : Window
 
     private void OnAutostartToggled(object sender, RoutedEventArgs e)
     {
-        if (_syncingAutostart) return;
+        if (_syncingSystem) return;
         Autostart.Enabled = AutostartToggle.IsOn;
         StartHiddenToggle.IsEnabled = AutostartToggle.IsOn;
     }
 
     private void OnSessionTabsToggled(object sender, RoutedEventArgs e)
     {
-        if (_syncingAutostart) return;
+        if (_syncingSystem) return;
         SessionsWindow.TabsEnabled = SessionTabsToggle.IsOn;
     }
 
@@ -230,20 +230,20 @@ public sealed partial class SettingsWindow : Window
     {
         // SelectedIndex is -1 while the selection is cleared. Casting that to QualityPreset would
         // store a value with no matching item.
-        if (_syncingAutostart || App.Core == null || DefaultQualityBox.SelectedIndex < 0)
+        if (_syncingSystem || App.Core == null || DefaultQualityBox.SelectedIndex < 0)
             return;
         App.Core.DefaultQuality = (QualityPreset)DefaultQualityBox.SelectedIndex;
     }
 
     private void OnAdaptShortcutsToggled(object sender, RoutedEventArgs e)
     {
-        if (_syncingAutostart || App.Core == null) return;
+        if (_syncingSystem || App.Core == null) return;
         App.Core.AdaptShortcuts = AdaptShortcutsToggle.IsOn;
     }
 
     private void OnStartHiddenToggled(object sender, RoutedEventArgs e)
     {
-        if (_syncingAutostart) return;
+        if (_syncingSystem) return;
         Autostart.StartHidden = StartHiddenToggle.IsOn;
     }
 
@@ -390,18 +390,18 @@ public sealed partial class SettingsWindow : Window
 
     /// Evitan que al reflejar el estado en las casillas se disparen sus
     /// manejadores y se vuelva a escribir lo que se acaba de leer.
-    private bool _syncingPasswordless;
-    private bool _syncingAutostart;
+    private bool _syncingAccess;
+    private bool _syncingSystem;
 
     private void OnTogglePasswordless(object sender, RoutedEventArgs e)
     {
-        if (_syncingPasswordless || Host == null) return;
+        if (_syncingAccess || Host == null) return;
         Host.AllowPasswordless = PasswordlessToggle.IsOn;
     }
 
     private void OnToggleDirect(object sender, RoutedEventArgs e)
     {
-        if (_syncingPasswordless || Host == null) return;
+        if (_syncingAccess || Host == null) return;
         Host.SetDirectEnabled(DirectToggle.IsOn);
     }
 
