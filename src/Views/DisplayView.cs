@@ -51,8 +51,8 @@ namespace RemoteApp.Views
             _zoomOut.IsEnabled = false;
             // The buttons clamp to the slider's range. From 400, zoom-in would ask for 425, so it
             // stays at 400.
-            _zoomOut.Click += (_, _) => _zoom.Value = Math.Max(_zoom.Minimum, _zoom.Value - 25);
-            _zoomIn.Click += (_, _) => _zoom.Value = Math.Min(_zoom.Maximum, _zoom.Value + 25);
+            _zoomOut.Click += (_, _) => _zoom.Value = Math.Max(_zoom.Minimum, _zoom.Value - _zoom.StepFrequency);
+            _zoomIn.Click += (_, _) => _zoom.Value = Math.Min(_zoom.Maximum, _zoom.Value + _zoom.StepFrequency);
             _zoom.ValueChanged += (_, e) =>
             {
                 _panel.Zoom = e.NewValue / 100.0;

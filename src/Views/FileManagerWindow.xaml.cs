@@ -13,7 +13,7 @@ namespace RemoteApp.Views;
 /// Gestor de archivos: dos paneles, local a la izquierda y remoto a la derecha, para subir y
 /// bajar archivos de una conexión de control remoto ya establecida.
 ///
-/// Puede llegar de dos formas. Desde el aislamiento ya hay una sesión abierta y se reutiliza.
+/// Puede llegar de dos formas. Desde el visor ya hay una sesión abierta y se reutiliza.
 /// Abierto en frío con un equipo de destino, la ventana se abre en el acto y es dueña de su
 /// propia sesión, que cierra al cerrarse.
 public sealed partial class FileManagerWindow : Window
@@ -30,11 +30,11 @@ public sealed partial class FileManagerWindow : Window
     private RemoteFileBrowser Remote => _session.RemoteFiles;
     private readonly LocalFileBrowser _local = new();
 
-    /// Gestor de la sesión de una ventana de aislamiento, que sigue mientras exista.
+    /// Gestor de la sesión de un visor, que sigue mientras exista.
     public FileManagerWindow(ViewerSession session) : this(session, null) { }
 
     /// <param name="target">Equipo al que conectar cuando este se abre en frío.
-    /// <c>null</c> es el caso del gestor del aislamiento, que sigue una sesión ajena.</param>
+    /// <c>null</c> es el caso del gestor de un visor, que sigue una sesión ajena.</param>
     public FileManagerWindow(ViewerSession session, ConnectionTarget? target)
     {
         InitializeComponent();

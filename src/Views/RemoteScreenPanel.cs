@@ -25,7 +25,7 @@ internal sealed class RemoteScreenPanel
     /// </summary>
     private long _seen;
 
-    // Last pointer position sent to the agent, with its display. A release outside every panel is sent
+    // Last pointer position sent to the host, with its display. A release outside every panel is sent
     // there, and a pointer leaving the frame is parked on its edge.
     private (byte Display, Point Point)? _lastMove;
 
@@ -354,10 +354,10 @@ internal sealed class RemoteScreenPanel
 
         byte button = current.Properties.PointerUpdateKind switch
         {
-            Microsoft.UI.Input.PointerUpdateKind.RightButtonReleased => 1,
-            Microsoft.UI.Input.PointerUpdateKind.MiddleButtonReleased => 2,
-            Microsoft.UI.Input.PointerUpdateKind.XButton1Released => 3,
-            Microsoft.UI.Input.PointerUpdateKind.XButton2Released => 4,
+            PointerUpdateKind.RightButtonReleased => 1,
+            PointerUpdateKind.MiddleButtonReleased => 2,
+            PointerUpdateKind.XButton1Released => 3,
+            PointerUpdateKind.XButton2Released => 4,
             _ => 0,
         };
 

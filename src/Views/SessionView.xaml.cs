@@ -30,7 +30,7 @@ public sealed partial class SessionView : UserControl, ISessionTab
     private readonly DispatcherTimer _transfersTimer = new() { Interval = TimeSpan.FromMilliseconds(500) };
     private bool _shutDown;
     private DispatcherQueueTimer? _noticeTimer;
-    private bool _updatingDisplays, _updatingPrivacy = false, _updatingQuality;
+    private bool _updatingDisplays, _updatingPrivacy, _updatingQuality;
 
     /// <summary>
     /// True when the target already has a session open, which this call just
@@ -536,10 +536,10 @@ public sealed partial class SessionView : UserControl, ISessionTab
     /// and 100 stays 100.
     /// </summary>
     private void OnZoomOut(object sender, RoutedEventArgs e) =>
-        ZoomSlider.Value = Math.Max(ZoomSlider.Minimum, ZoomSlider.Value - 25);
+        ZoomSlider.Value = Math.Max(ZoomSlider.Minimum, ZoomSlider.Value - ZoomSlider.StepFrequency);
 
     private void OnZoomIn(object sender, RoutedEventArgs e) =>
-        ZoomSlider.Value = Math.Min(ZoomSlider.Maximum, ZoomSlider.Value + 25);
+        ZoomSlider.Value = Math.Min(ZoomSlider.Maximum, ZoomSlider.Value + ZoomSlider.StepFrequency);
 
     private void OnHangUp(object sender, RoutedEventArgs e) => CloseRequested?.Invoke(this);
 }
