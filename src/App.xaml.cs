@@ -272,10 +272,10 @@ namespace RemoteApp {
         void ShowExistingWindow() {
             if (_window is null) return;
             // Si la segunda instancia pidió una sesión abierta, se trae esa; si no, la ventana principal.
-            string peeked = string.Empty;
+            string request = string.Empty;
             try {
                 if (System.IO.File.Exists(PeticionPath)) {
-                    peeked = System.IO.File.ReadAllText(PeticionPath).Trim();
+                    request = System.IO.File.ReadAllText(PeticionPath).Trim();
                     // Deleting the file after reading it keeps a later wake-up without arguments
                     // from repeating an old request.
                     System.IO.File.Delete(PeticionPath);
@@ -284,7 +284,7 @@ namespace RemoteApp {
             const string open = "--sesion ";
             // Example: "--sesion abc" activates session "abc"; if it doesn't exist or the text
             // doesn't start like that, the main window is shown.
-            if (peeked.StartsWith(open, StringComparison.Ordinal) && OpenSessions.Activate(peeked[open.Length..].Trim())) return;
+            if (request.StartsWith(open, StringComparison.Ordinal) && OpenSessions.Activate(request[open.Length..].Trim())) return;
             ShowMainWindow(_window.AppWindow, _window);
         }
 
